@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AppLovinListener : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		// Kept alive across scene loads.
+		DontDestroyOnLoad (gameObject);
+	}
+}
