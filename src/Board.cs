@@ -225,7 +225,9 @@ public class Board : MonoBehaviour
             }
         }
 
+        // A loaded board counts the tiles that its saved states leave opened.
         numOpened = 0;
+        foreach (var t in tiles) if (t.opened) ++numOpened;
 
         parentPz.enabled = canDrag;
         parentPz.draggableCamera.transform.position = transform.position;
@@ -241,7 +243,7 @@ public class Board : MonoBehaviour
     // 초기화 진행도리턴
     public float GetLoadingProgress()
     {
-        return 1;
+        return loadingProgress;
     }
 
     bool IsValideIdx(int row, int col)

@@ -271,8 +271,8 @@ public class GameController : MonoBehaviour {
 			levelScore.gameWon ++;
 			Debug.Log ("gameWon : " + levelScore.gameWon);
 			levelScore.gamePlayed ++;
-			levelScore.winPercent = (float)(levelScore.gameWon) / (float)(levelScore.gamePlayed);
-			levelScore.exploPercent = board.flags / GameData.inst.boardSetting.mines;
+			levelScore.winPercent = 100f * levelScore.gameWon / levelScore.gamePlayed;
+			levelScore.exploPercent = 100f * board.flags / GameData.inst.boardSetting.mines;
 			levelScore.curLosingStreak = 0;
 			levelScore.curWinningStreak ++;
 			if(levelScore.curWinningStreak > levelScore.longestWinningStreak) {
@@ -316,8 +316,8 @@ public class GameController : MonoBehaviour {
 			
 			GameData.LevelScore levelScore = GameData.inst.levelScores[(int)(GameData.inst.level - 1)];
 			levelScore.gamePlayed ++;
-			levelScore.winPercent = (float)(levelScore.gameWon) / (float)(levelScore.gamePlayed);
-			levelScore.exploPercent = board.flags / GameData.inst.boardSetting.mines;
+			levelScore.winPercent = 100f * levelScore.gameWon / levelScore.gamePlayed;
+			levelScore.exploPercent = 100f * board.flags / GameData.inst.boardSetting.mines;
 			levelScore.curWinningStreak = 0;
 			levelScore.curLosingStreak ++;
 			if(levelScore.curLosingStreak > levelScore.longestLosingStreak) {
@@ -355,11 +355,11 @@ public class GameController : MonoBehaviour {
 	}
 	
 	public void AskForReview() {
-		Application.OpenURL("market://details?id=com.example.minesweeper");
+		Application.OpenURL(GameConstants.RATE_US_URL);
 	}
 	
 	public void MoreGames() {
-		Application.OpenURL("https://play.google.com/store/apps/developer?id=Example+Studio");
+		Application.OpenURL(GameConstants.MORE_GAMES_URL);
 	}
 	
 	private void ShowScreen(GameScreen screen) {

@@ -321,9 +321,9 @@ public class GameData : MonoBehaviour
 	{
 		get
 		{
-			// Shown as minutes:seconds with no zero padding, so 65 s reads 1:5.
+			// Shown as minutes:seconds with two-digit seconds, so 65 s reads 1:05.
 			int sec = (int) levelScores[0].averTime;
-			return (sec / 60).ToString() + ":" + (sec % 60).ToString();
+			return (sec / 60).ToString() + ":" + (sec % 60).ToString("00");
 		}
 		set
 		{
@@ -497,7 +497,7 @@ public class GameData : MonoBehaviour
 		get
 		{
 			int sec = (int) levelScores[1].averTime;
-			return (sec / 60).ToString() + ":" + (sec % 60).ToString();
+			return (sec / 60).ToString() + ":" + (sec % 60).ToString("00");
 		}
 		set
 		{
@@ -671,7 +671,7 @@ public class GameData : MonoBehaviour
 		get
 		{
 			int sec = (int) levelScores[2].averTime;
-			return (sec / 60).ToString() + ":" + (sec % 60).ToString();
+			return (sec / 60).ToString() + ":" + (sec % 60).ToString("00");
 		}
 		set
 		{
@@ -845,7 +845,7 @@ public class GameData : MonoBehaviour
 		get
 		{
 			int sec = (int) levelScores[3].averTime;
-			return (sec / 60).ToString() + ":" + (sec % 60).ToString();
+			return (sec / 60).ToString() + ":" + (sec % 60).ToString("00");
 		}
 		set
 		{
