@@ -80,10 +80,7 @@ public abstract class GameTest : IDisposable
 		{
 			for (int j = 0; j < width; ++j)
 			{
-				int around = 0;
-				for (int r = Math.Max(i - 1, 0); r <= Math.Min(i + 1, height - 1); ++r)
-					for (int c = Math.Max(j - 1, 0); c <= Math.Min(j + 1, width - 1); ++c)
-						if (rows[r][c] == '*') ++around;
+				int around = MinesAround((r, c) => rows[r][c] == '*', height, width, i, j);
 				status.Append(rows[i][j] == '*' ? "50" : (around + 1).ToString("d2"));
 			}
 		}
@@ -98,6 +95,15 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.SetString("BoardStatus", status.ToString());
 		PlayerPrefs.Save();
 		Boot(1);
+	}
+
+	protected static int MinesAround(Func<int, int, bool> isMine, int height, int width, int row, int col)
+	{
+		int around = 0;
+		for (int r = Math.Max(row - 1, 0); r <= Math.Min(row + 1, height - 1); ++r)
+			for (int c = Math.Max(col - 1, 0); c <= Math.Min(col + 1, width - 1); ++c)
+				if (isMine(r, c)) ++around;
+		return around;
 	}
 
 	protected static void Resume(params string[] rows)

@@ -62,10 +62,7 @@ public class JobTests : GameTest
 		{
 			Assert.Equal($"Tile_{tile.row:00}_{tile.col:00}", tile.gameObject.name);
 			Assert.Equal("ModernLabel", tile.numberLabel.gameObject.name);
-			int around = 0;
-			for (int r = Math.Max(tile.row - 1, 0); r <= Math.Min(tile.row + 1, 15); ++r)
-				for (int c = Math.Max(tile.col - 1, 0); c <= Math.Min(tile.col + 1, 15); ++c)
-					if (tiles[r, c].mine) ++around;
+			int around = MinesAround((r, c) => tiles[r, c].mine, 16, 16, tile.row, tile.col);
 			Assert.Equal(tile.mine ? -1 : around, tile.number);
 		}
 		Assert.True(Engine.Find("ModernBackground").activeSelf);
