@@ -80,21 +80,30 @@ public static class Player
 		switch (a[0])
 		{
 		case "tap":
-			Find(a[1]).SendMessage("OnPress", true);
+		{
+			GameObject target = Find(a[1]);
+			target.SendMessage("OnPress", true);
 			Step();
-			Find(a[1]).SendMessage("OnPress", false);
-			Find(a[1]).SendMessage("OnClick", null);
+			target.SendMessage("OnPress", false);
+			target.SendMessage("OnClick", null);
 			break;
+		}
 		case "hold":
-			Find(a[1]).SendMessage("OnPress", true);
+		{
+			GameObject target = Find(a[1]);
+			target.SendMessage("OnPress", true);
 			Step((int) Math.Ceiling(GameData.inst.holdDuration / FrameTime) + 1);
-			Find(a[1]).SendMessage("OnPress", false);
+			target.SendMessage("OnPress", false);
 			break;
+		}
 		case "drag":
-			Find(a[1]).SendMessage("OnPress", true);
-			Find(a[1]).SendMessage("OnDrag", new Vector2(Number(a[2]), Number(a[3])));
-			Find(a[1]).SendMessage("OnPress", false);
+		{
+			GameObject target = Find(a[1]);
+			target.SendMessage("OnPress", true);
+			target.SendMessage("OnDrag", new Vector2(Number(a[2]), Number(a[3])));
+			target.SendMessage("OnPress", false);
 			break;
+		}
 		case "pinch":
 			Pinch(Find(a[1]), Number(a[2]), Number(a[3]));
 			break;
