@@ -51,7 +51,7 @@ public class Expand : MonoBehaviour {
         if (tweenState != tw.enabled)
         {
             tweenState = tw.enabled;
-            if (tweenState && !expaned) gameObject.SetActive(false);
+            if (!tweenState && !expaned) gameObject.SetActive(false);
 
             foreach (var obj in exceptObjects) obj.SetActive(!tweenState);
         }

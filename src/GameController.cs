@@ -244,6 +244,7 @@ public class GameController : MonoBehaviour {
 		
 		// Cleared after both Inits, so the timer in Update starts only once the board is set up.
 		finished = false;
+		_win = false;
 
 		// Every new or resumed game starts with normalMode set to true.
 		normalMode = true;

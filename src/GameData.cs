@@ -202,7 +202,7 @@ public class GameData : MonoBehaviour
 	{
 		get
 		{
-			return (float) (_boardSetting.mines - minMines) / (float) (curMaxmin - minMines);
+			return curMaxmin == minMines ? 0f : (float) (_boardSetting.mines - minMines) / (float) (curMaxmin - minMines);
 		}
 		set
 		{
@@ -1059,6 +1059,7 @@ public class GameData : MonoBehaviour
 		_boardSetting.width = PlayerPrefs.GetInt("CustomWidth", minWidth);
 		_boardSetting.height = PlayerPrefs.GetInt("CustomHeight", minHeight);
 		_boardSetting.mines = PlayerPrefs.GetInt("CustomMines", minMines);
+		curMaxmin = (int) ((float) (_boardSetting.width * _boardSetting.height - minWidth * minHeight) / (float) (maxWidth * maxHeight - minWidth * minHeight) * (maxMines - minMines)) + minMines;
 
 		for(int i = 0; i < 4; ++i)
 		{

@@ -177,6 +177,15 @@ public class JobTests : GameTest
 	[Fact]
 	public void OptionsSetLevelCustomBoardHoldTimeSoundAndSwitches()
 	{
+		PlayerPrefs.SetInt("CustomWidth", 10);
+		PlayerPrefs.Save();
+		Boot(1);
+		Run("set GameData.customBoardMines 1");
+		Assert.Equal("10x9, 12 Mines", Run("get GameData.customBoardSettingText"));
+		Run("set GameData.customBoardWidth 0");
+		Run("call GameController.ShowOptionScreen");
+		Assert.Equal("0", Run("get MinesSlider.value"));
+
 		Run("set GameData.customBoardWidth 0.5");
 		Run("set GameData.customBoardMines 1");
 		Run("call GameController.ShowOptionScreen");
@@ -300,7 +309,10 @@ public class JobTests : GameTest
 		Run("call Levels.Toggle");
 		Player.Step();
 		Assert.Equal("False", Run("get Levels.expaned"));
-		Assert.False(Engine.Find("Levels").activeSelf || Engine.Find("LevelsArrow").activeSelf);
+		Assert.True(Engine.Find("Levels").activeSelf && !Engine.Find("LevelsArrow").activeSelf);
+		Run("wait 0.5");
+		Assert.Equal(new Vector3(1, 0, 1), Engine.Find("Levels").transform.localScale);
+		Assert.True(!Engine.Find("Levels").activeSelf && Engine.Find("LevelsArrow").activeSelf);
 		Run("call Levels.Toggle");
 		Run("wait 0.5");
 		Assert.Equal("True", Run("get Levels.expaned"));
