@@ -13,7 +13,7 @@ public class GameData : MonoBehaviour
 	/// Upper bound of the custom mine slider. It is recomputed whenever the custom width or height
 	/// changes.
 	/// </summary>
-	private int curMaxmin = maxMines;
+	private int curMaxMines = maxMines;
 
 	public Level level = Level.Beginner;
 	public Theme _theme = Theme.Modern;
@@ -177,7 +177,7 @@ public class GameData : MonoBehaviour
 			_boardSetting.width = (int)(value * (maxWidth - minWidth)) + minWidth;
 			// The mine cap grows linearly with area, from 81 cells (10 mines) to 480 cells (99
 			// mines). For example, 12x9 = 108 cells gives 27/399*89 = 6.02, so 6 + 10 = 16.
-			curMaxmin = (int) ((float) (_boardSetting.width * _boardSetting.height - minWidth * minHeight) / (float) (maxWidth * maxHeight - minWidth * minHeight) * (maxMines - minMines)) + minMines;
+			curMaxMines = (int) ((float) (_boardSetting.width * _boardSetting.height - minWidth * minHeight) / (float) (maxWidth * maxHeight - minWidth * minHeight) * (maxMines - minMines)) + minMines;
 		}
 	}
 
@@ -190,23 +190,23 @@ public class GameData : MonoBehaviour
 		set
 		{
 			_boardSetting.height = (int)(value * (maxHeight - minHeight)) + minHeight;
-			curMaxmin = (int) ((float) (_boardSetting.width * _boardSetting.height - minWidth * minHeight) / (float) (maxWidth * maxHeight - minWidth * minHeight) * (maxMines - minMines)) + minMines;
+			curMaxMines = (int) ((float) (_boardSetting.width * _boardSetting.height - minWidth * minHeight) / (float) (maxWidth * maxHeight - minWidth * minHeight) * (maxMines - minMines)) + minMines;
 		}
 	}
 
 	/// <summary>
-	/// Slider 0..1 maps to 10..curMaxmin mines, so the range depends on the current width and
+	/// Slider 0..1 maps to 10..curMaxMines mines, so the range depends on the current width and
 	/// height.
 	/// </summary>
 	public float customBoardMines
 	{
 		get
 		{
-			return curMaxmin == minMines ? 0f : (float) (_boardSetting.mines - minMines) / (float) (curMaxmin - minMines);
+			return curMaxMines == minMines ? 0f : (float) (_boardSetting.mines - minMines) / (float) (curMaxMines - minMines);
 		}
 		set
 		{
-			_boardSetting.mines = (int) (value * (curMaxmin - minMines)) + minMines;
+			_boardSetting.mines = (int) (value * (curMaxMines - minMines)) + minMines;
 		}
 	}
 
@@ -1042,24 +1042,24 @@ public class GameData : MonoBehaviour
 	}
 
 	bool ToBool(int value){ return value == 1; }
-	int ParseBool(bool value){ return value ? 1 : 0; }
+	int ToInt(bool value){ return value ? 1 : 0; }
 
 	public void LoadProfiles()
 	{
 		// With no saved value, the game counts as finished.
-		GameController.inst.finished = ToBool(PlayerPrefs.GetInt("Finished", ParseBool(true)));
+		GameController.inst.finished = ToBool(PlayerPrefs.GetInt("Finished", ToInt(true)));
 		// Missing keys default to Beginner and Modern, both stored as 1.
 		level = (Level) PlayerPrefs.GetInt("Level", 1);
 		_theme = (Theme) PlayerPrefs.GetInt("Theme", 1);
-		soundOn = ToBool(PlayerPrefs.GetInt("Sound", ParseBool(true)));
-		vibrationOn = ToBool(PlayerPrefs.GetInt("Vibration", ParseBool(true)));
-		pinchZoomOn = ToBool(PlayerPrefs.GetInt("PinchZoom", ParseBool(true)));
-		scrollBounceOn = ToBool(PlayerPrefs.GetInt("ScrollBounce", ParseBool(true)));
+		soundOn = ToBool(PlayerPrefs.GetInt("Sound", ToInt(true)));
+		vibrationOn = ToBool(PlayerPrefs.GetInt("Vibration", ToInt(true)));
+		pinchZoomOn = ToBool(PlayerPrefs.GetInt("PinchZoom", ToInt(true)));
+		scrollBounceOn = ToBool(PlayerPrefs.GetInt("ScrollBounce", ToInt(true)));
 		holdDuration = PlayerPrefs.GetFloat("HoldDuration", 1f);
 		_boardSetting.width = PlayerPrefs.GetInt("CustomWidth", minWidth);
 		_boardSetting.height = PlayerPrefs.GetInt("CustomHeight", minHeight);
 		_boardSetting.mines = PlayerPrefs.GetInt("CustomMines", minMines);
-		curMaxmin = (int) ((float) (_boardSetting.width * _boardSetting.height - minWidth * minHeight) / (float) (maxWidth * maxHeight - minWidth * minHeight) * (maxMines - minMines)) + minMines;
+		curMaxMines = (int) ((float) (_boardSetting.width * _boardSetting.height - minWidth * minHeight) / (float) (maxWidth * maxHeight - minWidth * minHeight) * (maxMines - minMines)) + minMines;
 
 		for(int i = 0; i < 4; ++i)
 		{
@@ -1097,13 +1097,13 @@ public class GameData : MonoBehaviour
 
 	public void SaveProfiles()
 	{
-		PlayerPrefs.SetInt("Finished", ParseBool(GameController.inst.finished));
+		PlayerPrefs.SetInt("Finished", ToInt(GameController.inst.finished));
 		PlayerPrefs.SetInt("Level", (int) level);
 		PlayerPrefs.SetInt("Theme", (int) _theme);
-		PlayerPrefs.SetInt("Sound", ParseBool(soundOn));
-		PlayerPrefs.SetInt("Vibration", ParseBool(vibrationOn));
-		PlayerPrefs.SetInt("PinchZoom", ParseBool(pinchZoomOn));
-		PlayerPrefs.SetInt("ScrollBounce", ParseBool(scrollBounceOn));
+		PlayerPrefs.SetInt("Sound", ToInt(soundOn));
+		PlayerPrefs.SetInt("Vibration", ToInt(vibrationOn));
+		PlayerPrefs.SetInt("PinchZoom", ToInt(pinchZoomOn));
+		PlayerPrefs.SetInt("ScrollBounce", ToInt(scrollBounceOn));
 		PlayerPrefs.SetFloat("HoldDuration", holdDuration);
 		PlayerPrefs.SetInt("CustomWidth", _boardSetting.width);
 		PlayerPrefs.SetInt("CustomHeight", _boardSetting.height);
