@@ -75,19 +75,19 @@ public class Board : MonoBehaviour
         }
 
         Deinit();
-        StartCoroutine("_InitTitles");
+        StartCoroutine("_InitTiles");
     }
 
     // 비활성화
     public void Deinit()
     {
-        StopCoroutine("_InitTitles");
+        StopCoroutine("_InitTiles");
 
         // 타일들 초기화
         foreach (var t in tiles) if (t) Destroy(t.gameObject);
     }
 
-    private IEnumerator _InitTitles()
+    private IEnumerator _InitTiles()
     {
         GameController.inst.isLoading = true;
 
