@@ -212,7 +212,7 @@ public class Board : MonoBehaviour
 
                     int num = 0;
 
-                    for (int n = 0; n < 8; ++n)
+                    for (int n = 0; n < neighborRow.Length; ++n)
                     {
                         int row = i + neighborRow[n];
                         int col = j + neighborCol[n];
@@ -257,7 +257,7 @@ public class Board : MonoBehaviour
     public void OpenNeighbors(int _row, int _col)
     {
         // Opens closed, non-mine neighbours one ring only.
-        for (int i = 0; i < 8; ++i)
+        for (int i = 0; i < neighborRow.Length; ++i)
         {
             int row = _row + neighborRow[i];
             int col = _col + neighborCol[i];
@@ -275,7 +275,7 @@ public class Board : MonoBehaviour
         List<Tile> list = new List<Tile>();
 
         int flags = 0;
-        for (int i = 0; i < 8; ++i)
+        for (int i = 0; i < neighborRow.Length; ++i)
         {
             int row = _row + neighborRow[i];
             int col = _col + neighborCol[i];

@@ -285,7 +285,7 @@ public class GameController : MonoBehaviour {
 			// Inserts the time into the three fastest slots, which are kept in ascending order.
 			// Later entries shift down one place, and the slowest drops out. For example, ranks
 			// {30,45,60} with a time of 40 become {30,40,45}.
-			for(int i = 0; i < 3; ++i) {
+			for(int i = 0; i < levelScore.ranks.Length; ++i) {
         	if(_playTime < levelScore.ranks[i]) {
         		// Shifts run from slot 1 down to slot i and write into j+1, so ranks and rankTimes
         		// need at least three entries.

@@ -1048,9 +1048,9 @@ public class GameData : MonoBehaviour
 	{
 		// With no saved value, the game counts as finished.
 		GameController.inst.finished = ToBool(PlayerPrefs.GetInt("Finished", ToInt(true)));
-		// Missing keys default to Beginner and Modern, both stored as 1.
-		level = (Level) PlayerPrefs.GetInt("Level", 1);
-		_theme = (Theme) PlayerPrefs.GetInt("Theme", 1);
+		// Missing keys default to Beginner and Modern.
+		level = (Level) PlayerPrefs.GetInt("Level", (int) Level.Beginner);
+		_theme = (Theme) PlayerPrefs.GetInt("Theme", (int) Theme.Modern);
 		soundOn = ToBool(PlayerPrefs.GetInt("Sound", ToInt(true)));
 		vibrationOn = ToBool(PlayerPrefs.GetInt("Vibration", ToInt(true)));
 		pinchZoomOn = ToBool(PlayerPrefs.GetInt("PinchZoom", ToInt(true)));
@@ -1061,14 +1061,14 @@ public class GameData : MonoBehaviour
 		_boardSetting.mines = PlayerPrefs.GetInt("CustomMines", minMines);
 		curMaxMines = (int) ((float) (_boardSetting.width * _boardSetting.height - minWidth * minHeight) / (float) (maxWidth * maxHeight - minWidth * minHeight) * (maxMines - minMines)) + minMines;
 
-		for(int i = 0; i < 4; ++i)
+		for(int i = 0; i < levelScores.Length; ++i)
 		{
 			LevelScore score = levelScores[i];
 
-			// Keys look like Level0_Rank1. i runs 0..3 in the same order as levelScores.
+			// Keys look like Level0_Rank1. i follows the order of levelScores.
 			string lvPrefix = "Level" + i + "_";
 
-			for(int n = 0; n < 3; ++n)
+			for(int n = 0; n < score.ranks.Length; ++n)
 			{
 				score.ranks[n] = PlayerPrefs.GetFloat(lvPrefix + "Rank" + n, float.PositiveInfinity);
 				// A stored zero is treated as an empty slot.
@@ -1109,13 +1109,13 @@ public class GameData : MonoBehaviour
 		PlayerPrefs.SetInt("CustomHeight", _boardSetting.height);
 		PlayerPrefs.SetInt("CustomMines", _boardSetting.mines);
 
-		for(int i = 0; i < 4; ++i)
+		for(int i = 0; i < levelScores.Length; ++i)
 		{
 			LevelScore score = levelScores[i]; 
 
 			string lvPrefix = "Level" + i + "_";
 
-			for(int n = 0; n < 3; ++n)
+			for(int n = 0; n < score.ranks.Length; ++n)
 			{
 				PlayerPrefs.SetFloat(lvPrefix + "Rank" + n, score.ranks[n]);
 				PlayerPrefs.SetString(lvPrefix + "RankTime" + n, score.rankTimes[n]);

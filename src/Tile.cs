@@ -48,7 +48,7 @@ public class Tile : MonoBehaviour
 		{
 			_state = value;
 
-			for(int i = 0; i < 4; ++i)
+			for(int i = 0; i < sprites.Length; ++i)
 			{
 				// Exactly one sprite is active, and the button tween is retargeted to it.
 				bool isActive = i == (int) _state;
