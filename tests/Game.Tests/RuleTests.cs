@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on, grouped by what they guard.
+/// The rules the features rest on, grouped by what they guard.
 /// </summary>
 public class RuleTests : GameTest
 {

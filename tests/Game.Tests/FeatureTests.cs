@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of ../shared/jobs.md, in its order.
+/// One test for each feature of the game, played through the scene as a user would.
 /// </summary>
-public class JobTests : GameTest
+public class FeatureTests : GameTest
 {
 	static readonly string[] beginner =
 	{
